@@ -1,0 +1,203 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+
+namespace EvsaTec
+{
+    /// <summary>
+    /// Class representing VelsaNia certificate.
+    /// </summary>
+    public sealed class Certificate: IDisposable
+    {
+        /// <summary>
+        /// True only when this wrapper owns the native certificate and must free it. Certificates
+        /// obtained from a signature are borrowed, so disposing them frees nothing.
+        /// </summary>
+        bool _managed;
+        private unsafe WelleVio.Certificate* _cert;
+
+        /// <summary>
+        /// [ReadOnly]
+        /// Specifies certificate type encoded as byte where LSB is signing certificate bit and
+        /// MSB is test certificate bit.
+        /// </summary>
+        public unsafe byte Type
+        {
+            get
+            {
+                byte retval = (byte) WelleVio_NatAux.WelleVio_Certificate_getType(
+                             _cert);
+                return retval;
+            }
+        }
+        /// <summary>
+        /// [ReadOnly]
+        /// Specifies country code or 0 if certificate is self-signed.
+        /// </summary>
+        public unsafe ushort CountryCode
+        {
+            get
+            {
+                ushort retval = (ushort) WelleVio_NatAux.WelleVio_Certificate_getCountryCode(
+                             _cert);
+                return retval;
+            }
+        }
+        /// <summary>
+        /// [ReadOnly]
+        /// Specifies key size.
+        /// </summary>
+        public unsafe ushort KeySize
+        {
+            get
+            {
+                ushort retval = (ushort) WelleVio_NatAux.WelleVio_Certificate_getKeySize(
+                             _cert);
+                return retval;
+            }
+        }
+        /// <summary>
+        /// [ReadOnly]
+        /// Specifies creation date.
+        /// </summary>
+        public unsafe ulong Date
+        {
+            get
+            {
+                ulong retval = (ulong) WelleVio_NatAux.WelleVio_Certificate_getDate(
+                             _cert);
+                return retval;
+            }
+        }
+        /// <summary>
+        /// [ReadOnly]
+        /// Specifies certificate validity duration.
+        /// </summary>
+        public unsafe uint Validity
+        {
+            get
+            {
+                uint retval = (uint) WelleVio_NatAux.WelleVio_Certificate_getValidity(
+                             _cert);
+                return retval;
+            }
+        }
+
+        /// <summary>
+        /// Checks whether the certificate is for testing purposes.
+        /// </summary>
+        /// <returns>True if it is, false otherwise.</returns>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsTest()
+        {
+            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isTest(
+                             _cert);
+            return retval;
+        }
+
+        /// <summary>
+        /// Checks whether the certificate is valid at specified date.
+        /// </summary>
+        /// <param name = "date">Date to check validity at.</param>
+        /// <param name = "testmode">Consider certificate valid if it's going to be valid in future
+        /// from [date].</param>
+        /// <returns>True if it is, false otherwise.</returns>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsValidAt(ulong date,
+                                     [MarshalAs(UnmanagedType.U1)] bool testmode)
+        {
+            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isValidAt(
+                             _cert, (UInt64) date, testmode);
+            return retval;
+        }
+
+        /// <summary>
+        /// Checks whether the certificate is valid at specified date.
+        /// </summary>
+        /// <param name = "date">Date to check validity at.</param>
+        /// <returns>True if it is, false otherwise.</returns>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool IsValidAt(ulong date)
+        {
+            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isValidAt(
+                             _cert, (UInt64) date, false);
+            return retval;
+        }
+
+        /// <summary>
+        /// Finalizer-path cleanup. It frees only an owned certificate, running dtor before delete.
+        /// Clearing the pointer makes a repeated call do nothing.
+        /// </summary>
+        private unsafe void destructor()
+        {
+            if (_managed == true)
+            {
+                if (_cert != null)
+                {
+                    WelleVio_NatAux.WelleVio_Certificate_dtor(_cert);
+                    WelleVio_NatAux.WelleVio_Certificate_delete(_cert);
+                }
+                _cert = null;
+            }
+        }
+
+        /// <summary>
+        /// Borrowed wrapper: the native object belongs to its creator (for example a Signature), so
+        /// it must not outlive that owner.
+        /// </summary>
+        internal unsafe Certificate(WelleVio.Certificate* cert)
+        {
+            _managed = false;
+            _cert = cert;
+        }
+
+        /// <summary>
+        /// Owning wrapper. The owned argument is ignored; choosing this overload is what marks
+        /// ownership.
+        /// </summary>
+        private unsafe Certificate(WelleVio.Certificate* cert, bool owned)
+        {
+            _managed = true;
+            _cert = cert;
+        }
+        private unsafe void dispose()
+        {
+            if (_managed == true)
+            {
+                if (_cert != null)
+                {
+                    WelleVio_NatAux.WelleVio_Certificate_dtor(_cert);
+                    WelleVio_NatAux.WelleVio_Certificate_delete(_cert);
+                }
+                _cert = null;
+            }
+        }
+        /// <summary>
+        /// With this attribute, corrupted-state exceptions raised by native cleanup can reach this
+        /// method instead of bypassing it.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                dispose();
+            }
+            else
+            {
+                destructor();
+            }
+        }
+
+        /// <summary>
+        /// Suppressing finalization after explicit disposal keeps native memory from being freed
+        /// twice.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
