@@ -126,6 +126,38 @@ namespace EvsaTec
         }
 
         /// <summary>
+        /// Loads a certificate from its encoded form; the returned wrapper owns it.
+        /// </summary>
+        /// <param name = "data">Encoded certificate.</param>
+        /// <returns>A new instance of Certificate class or null
+        /// if unsuccessfull.</returns>
+        public static unsafe Certificate Load(byte[] data)
+        {
+            Certificate retval = null;
+            fixed (byte* pdata = data)
+            {
+                WelleVio.Certificate* cert = WelleVio_NatAux.WelleVio_Certificate_load(pdata, (UInt32) data.Length);
+                if (cert != null)
+                {
+                    retval = new Certificate(cert, true);
+                }
+            }
+            return retval;
+        }
+
+        /// <summary>
+        /// Retrieves a property of the certificate.
+        /// </summary>
+        /// <param name = "type">Variant of the property to retrieve.</param>
+        /// <returns>The property's text or null if the certificate has none.</returns>
+        public unsafe string GetProperty(CertificatePropertyType type)
+        {
+            string retval = WelleVio_NatAux.WelleVio_Certificate_getProperty(
+                             _cert, (UInt32) type);
+            return retval;
+        }
+
+        /// <summary>
         /// Finalizer-path cleanup. It frees only an owned certificate, running dtor before delete.
         /// Clearing the pointer makes a repeated call do nothing.
         /// </summary>
@@ -160,6 +192,11 @@ namespace EvsaTec
         {
             _managed = true;
             _cert = cert;
+        }
+
+        ~Certificate()
+        {
+            Dispose(false);
         }
         private unsafe void dispose()
         {

@@ -64,6 +64,11 @@ namespace EvsaTec
         {
             _kp = kp;
         }
+
+        ~KeyPair()
+        {
+            Dispose(false);
+        }
         /// <summary>
         /// Both branches release the native pair the same way; the flag only picks the path.
         /// </summary>
