@@ -108,6 +108,7 @@ internal static unsafe class WelleVio_NatAux
         try
         {
             RSA key = RSA.Create(keyLength);
+            // Generates the key now rather than at its first use.
             key.ExportParameters(false);
             return (WelleVio.KeyPair*) Out(key);
         }

@@ -41,6 +41,7 @@ namespace EvsaTec.Tests
         public void IsValid_IsFalseWhenContentChangedAfterSigning()
         {
             byte[] data = Signed(1, CertificateDate + 60);
+            // The last content byte stands before the u16 length and the 128-byte signature.
             data[data.Length - 2 - 128 - 1] ^= 1;
             using Signature signature = Signature.Load(data);
 
