@@ -55,14 +55,13 @@ internal static unsafe class WelleVio_NatAux
     /// <summary>
     /// Reads count bytes, throwing EndOfStreamException when the data ends before them.
     /// </summary>
-    private static byte[] ReadExactly(BinaryReader reader, int count)
+    private static byte[] ReadExactly(BinaryReader reader, long count)
     {
-        byte[] retval = reader.ReadBytes(count);
-        if (retval.Length != count)
+        if (count > reader.BaseStream.Length - reader.BaseStream.Position)
         {
             throw new EndOfStreamException();
         }
-        return retval;
+        return reader.ReadBytes((int) count);
     }
 
     private static CertificateState ReadCertificate(BinaryReader reader)
@@ -214,7 +213,7 @@ internal static unsafe class WelleVio_NatAux
             SignatureState state = new SignatureState();
             CertificateState cert = ReadCertificate(reader);
             state.Date = reader.ReadUInt64();
-            ReadExactly(reader, (int) reader.ReadUInt32());
+            ReadExactly(reader, reader.ReadUInt32());
             state.Signed = bytes[..(int) reader.BaseStream.Position];
             state.Value = ReadExactly(reader, reader.ReadUInt16());
             state.Cert = (WelleVio.Certificate*) Out(cert);

@@ -9,11 +9,15 @@ namespace EvsaTec.Tests
         private const uint Validity = 31536000;
         private static readonly RSA Key = RSA.Create(1024);
 
+        private static byte[] Certified(byte certificateType)
+        {
+            return Encoded.Certificate(Key, certificateType, 49, CertificateDate, Validity,
+                                       ('E', "ann@example.org"), ('N', "Ann Example"));
+        }
+
         private static byte[] Signed(byte certificateType, ulong date)
         {
-            byte[] certificate = Encoded.Certificate(Key, certificateType, 49, CertificateDate, Validity,
-                                                     ('E', "ann@example.org"), ('N', "Ann Example"));
-            return Encoded.Signature(Key, certificate, date, new byte[] { 1, 2, 3 });
+            return Encoded.Signature(Key, Certified(certificateType), date, new byte[] { 1, 2, 3 });
         }
 
         [Fact]
@@ -64,10 +68,13 @@ namespace EvsaTec.Tests
         public void Load_GivesNullForDataThatEndsEarlyOrHasNoRsaKey()
         {
             byte[] signature = Signed(1, CertificateDate);
-            byte[] certificate = Encoded.Certificate(Key, 1, 0, CertificateDate, Validity);
+            byte[] certificate = Certified(1);
 
             Assert.Null(Signature.Load(new byte[0]));
             Assert.Null(Signature.Load(signature[..^1]));
+            // A content length past the end of the data, beyond what an int holds.
+            System.BitConverter.GetBytes(uint.MaxValue).CopyTo(signature, certificate.Length + 8);
+            Assert.Null(Signature.Load(signature));
             Assert.Null(Certificate.Load(certificate[..^1]));
             Assert.Null(Certificate.Load(Encoded.Certificate(ECDsa.Create(), 1, 0, CertificateDate, Validity)));
         }
