@@ -25,10 +25,10 @@ namespace EvsaTec
             KeyPair retval = null;
             // A null result means generation failed, and the caller then gets null instead of an
             // exception.
-            WelleVio.KeyPair* gip = WelleVio_NatAux.WelleVio_KeyPair_generate((UInt16) keyLength);
-            if (gip != null)
+            WelleVio.KeyPair* kp = WelleVio_NatAux.WelleVio_KeyPair_generate((UInt16) keyLength);
+            if (kp != null)
             {
-                retval = new KeyPair(gip);
+                retval = new KeyPair(kp);
             }
             return retval;
         }
@@ -39,21 +39,19 @@ namespace EvsaTec
         /// </summary>
         private unsafe void destructor()
         {
-            WelleVio.KeyPair* temporaryCastResult = _kp;
-            if (temporaryCastResult != null)
+            if (_kp != null)
             {
-                WelleVio_NatAux.WelleVio_KeyPair_dtor(temporaryCastResult);
-                WelleVio_NatAux.WelleVio_KeyPair_delete(temporaryCastResult);
+                WelleVio_NatAux.WelleVio_KeyPair_dtor(_kp);
+                WelleVio_NatAux.WelleVio_KeyPair_delete(_kp);
             }
             _kp = null;
         }
         private unsafe void dispose()
         {
-            WelleVio.KeyPair* temporaryCastResult = _kp;
-            if (temporaryCastResult != null)
+            if (_kp != null)
             {
-                WelleVio_NatAux.WelleVio_KeyPair_dtor(temporaryCastResult);
-                WelleVio_NatAux.WelleVio_KeyPair_delete(temporaryCastResult);
+                WelleVio_NatAux.WelleVio_KeyPair_dtor(_kp);
+                WelleVio_NatAux.WelleVio_KeyPair_delete(_kp);
             }
             _kp = null;
         }

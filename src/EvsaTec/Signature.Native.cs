@@ -30,21 +30,19 @@ namespace EvsaTec
         /// </summary>
         private unsafe void destructor()
         {
-            WelleVio.Signature* temporaryCastResult = _sign;
-            if (temporaryCastResult != null)
+            if (_sign != null)
             {
-                WelleVio_NatAux.WelleVio_Signature_dtor(temporaryCastResult);
-                WelleVio_NatAux.WelleVio_Signature_delete(temporaryCastResult);
+                WelleVio_NatAux.WelleVio_Signature_dtor(_sign);
+                WelleVio_NatAux.WelleVio_Signature_delete(_sign);
             }
             _sign = null;
         }
         private unsafe void dispose()
         {
-            WelleVio.Signature* temporaryCastResult = _sign;
-            if (temporaryCastResult != null)
+            if (_sign != null)
             {
-                WelleVio_NatAux.WelleVio_Signature_dtor(temporaryCastResult);
-                WelleVio_NatAux.WelleVio_Signature_delete(temporaryCastResult);
+                WelleVio_NatAux.WelleVio_Signature_dtor(_sign);
+                WelleVio_NatAux.WelleVio_Signature_delete(_sign);
             }
             _sign = null;
         }
