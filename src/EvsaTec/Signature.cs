@@ -35,13 +35,10 @@ namespace EvsaTec
             // certificate alone, and it must not be used after this signature is disposed.
             get
             {
-                Certificate retval = null;
-                Certificate retvalCast;
-                WelleVio.Certificate* source = WelleVio_NatAux.WelleVio_Signature_getCert(
+                WelleVio.Certificate* cert = WelleVio_NatAux.WelleVio_Signature_getCert(
                              _sign);
-                retval = new Certificate(source);
-                retvalCast = retval;
-                return retvalCast;
+                Certificate retval = new Certificate(cert);
+                return retval;
             }
         }
 
