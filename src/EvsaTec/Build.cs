@@ -17,7 +17,7 @@ namespace EvsaTec
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool isOutdatedAt(ulong date)
         {
-            bool retval = (bool) WelleVio_NatAux.WelleVio_isOutdatedAt((UInt64) date);
+            bool retval = WelleVio_NatAux.WelleVio_isOutdatedAt(date);
             return retval;
         }
 
@@ -26,7 +26,7 @@ namespace EvsaTec
         /// </summary>
         public static ulong getExpirationDate()
         {
-            ulong retval = (ulong) WelleVio_NatAux.WelleVio_getExpirationDate();
+            ulong retval = WelleVio_NatAux.WelleVio_getExpirationDate();
             return retval;
         }
     }

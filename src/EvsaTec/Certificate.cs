@@ -26,7 +26,7 @@ namespace EvsaTec
         {
             get
             {
-                byte retval = (byte) WelleVio_NatAux.WelleVio_Certificate_getType(
+                byte retval = WelleVio_NatAux.WelleVio_Certificate_getType(
                              _cert);
                 return retval;
             }
@@ -39,7 +39,7 @@ namespace EvsaTec
         {
             get
             {
-                ushort retval = (ushort) WelleVio_NatAux.WelleVio_Certificate_getCountryCode(
+                ushort retval = WelleVio_NatAux.WelleVio_Certificate_getCountryCode(
                              _cert);
                 return retval;
             }
@@ -52,7 +52,7 @@ namespace EvsaTec
         {
             get
             {
-                ushort retval = (ushort) WelleVio_NatAux.WelleVio_Certificate_getKeySize(
+                ushort retval = WelleVio_NatAux.WelleVio_Certificate_getKeySize(
                              _cert);
                 return retval;
             }
@@ -65,7 +65,7 @@ namespace EvsaTec
         {
             get
             {
-                ulong retval = (ulong) WelleVio_NatAux.WelleVio_Certificate_getDate(
+                ulong retval = WelleVio_NatAux.WelleVio_Certificate_getDate(
                              _cert);
                 return retval;
             }
@@ -78,7 +78,7 @@ namespace EvsaTec
         {
             get
             {
-                uint retval = (uint) WelleVio_NatAux.WelleVio_Certificate_getValidity(
+                uint retval = WelleVio_NatAux.WelleVio_Certificate_getValidity(
                              _cert);
                 return retval;
             }
@@ -91,7 +91,7 @@ namespace EvsaTec
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsTest()
         {
-            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isTest(
+            bool retval = WelleVio_NatAux.WelleVio_Certificate_isTest(
                              _cert);
             return retval;
         }
@@ -107,8 +107,8 @@ namespace EvsaTec
         public unsafe bool IsValidAt(ulong date,
                                      [MarshalAs(UnmanagedType.U1)] bool testmode)
         {
-            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isValidAt(
-                             _cert, (UInt64) date, testmode);
+            bool retval = WelleVio_NatAux.WelleVio_Certificate_isValidAt(
+                             _cert, date, testmode);
             return retval;
         }
 
@@ -120,8 +120,8 @@ namespace EvsaTec
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsValidAt(ulong date)
         {
-            bool retval = (bool) WelleVio_NatAux.WelleVio_Certificate_isValidAt(
-                             _cert, (UInt64) date, false);
+            bool retval = WelleVio_NatAux.WelleVio_Certificate_isValidAt(
+                             _cert, date, false);
             return retval;
         }
 

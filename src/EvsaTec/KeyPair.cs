@@ -25,7 +25,7 @@ namespace EvsaTec
             KeyPair retval = null;
             // A null result means generation failed, and the caller then gets null instead of an
             // exception.
-            WelleVio.KeyPair* kp = WelleVio_NatAux.WelleVio_KeyPair_generate((UInt16) keyLength);
+            WelleVio.KeyPair* kp = WelleVio_NatAux.WelleVio_KeyPair_generate(keyLength);
             if (kp != null)
             {
                 retval = new KeyPair(kp);

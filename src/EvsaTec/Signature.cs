@@ -20,7 +20,7 @@ namespace EvsaTec
         {
             get
             {
-                ulong retval = (ulong) WelleVio_NatAux.WelleVio_Signature_getDate(
+                ulong retval = WelleVio_NatAux.WelleVio_Signature_getDate(
                              _sign);
                 return retval;
             }
@@ -53,7 +53,7 @@ namespace EvsaTec
         public unsafe bool IsValid([MarshalAs(UnmanagedType.U1)] bool testmode)
         {
             // With testmode false, test-certificate signatures fail and time checks apply.
-            bool retval = (bool) WelleVio_NatAux.WelleVio_Signature_isValid(
+            bool retval = WelleVio_NatAux.WelleVio_Signature_isValid(
                              _sign, testmode);
             return retval;
         }
