@@ -163,7 +163,7 @@ namespace EvsaTec
         /// </summary>
         private unsafe void destructor()
         {
-            if (_managed == true)
+            if (_managed)
             {
                 if (_cert != null)
                 {
@@ -200,7 +200,7 @@ namespace EvsaTec
         }
         private unsafe void dispose()
         {
-            if (_managed == true)
+            if (_managed)
             {
                 if (_cert != null)
                 {
