@@ -53,9 +53,9 @@ namespace UnmanagedInterop
         private ModuleUninitializer()
         {
             // One handler serves both events. Whichever event fires, it walks the same stack.
-            EventHandler temporary = this.SingletonDomainUnload;
-            System.AppDomain.CurrentDomain.DomainUnload += temporary;
-            System.AppDomain.CurrentDomain.ProcessExit += temporary;
+            EventHandler handler = this.SingletonDomainUnload;
+            System.AppDomain.CurrentDomain.DomainUnload += handler;
+            System.AppDomain.CurrentDomain.ProcessExit += handler;
         }
 
         [SecurityCritical]
@@ -69,35 +69,31 @@ namespace UnmanagedInterop
                 System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
                 System.Threading.Monitor.Enter(@lock, ref lockTaken);
                 // Enumerating the Stack visits handlers in last-pushed-first order.
-                IEnumerator temporary = GetEnumerator();
+                IEnumerator enumerator = GetEnumerator();
                 // Disposes the enumerator when it supports IDisposable; either branch invokes
                 // every handler the same way.
-                Object temporary0 = temporary as IDisposable;
-                if (temporary0 != null)
+                IDisposable disposable = enumerator as IDisposable;
+                if (disposable != null)
                 {
                     try
                     {
                         // An exception from one handler stops the run, and later handlers are
                         // skipped.
-                        while (temporary.MoveNext())
+                        while (enumerator.MoveNext())
                         {
-                            ((EventHandler)temporary.Current).Invoke(source, arguments);
+                            ((EventHandler)enumerator.Current).Invoke(source, arguments);
                         }
                     }
                     finally
                     {
-                        IDisposable temporaryVariable = temporary0 as IDisposable;
-                        if (temporaryVariable != null)
-                        {
-                            temporaryVariable.Dispose();
-                        }
+                        disposable.Dispose();
                     }
                 }
                 else
                 {
-                    while (temporary.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        ((EventHandler)temporary.Current).Invoke(source, arguments);
+                        ((EventHandler)enumerator.Current).Invoke(source, arguments);
                     }
                 }
             }
